@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class RotateToLevel : MonoBehaviour
+{
+    public RotateToLevel()
+    {
+
+    }
+    // Start is called before the first frame update
+    public void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    public void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class TimeSpeedControll : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public void SpeedUpTime(){
+        // Each call moves timeScale by 0.1, and 1 is normal speed. Cooldowns and waits scale with
+        // it.
+        Time.timeScale += 0.1f;
+    }
+
+    public void SlowDownTime(){
+        Time.timeScale -= 0.1f;
+    }
+
+    public void ResetTime(){
+        Time.timeScale = 1f;
+    }
+
+}
