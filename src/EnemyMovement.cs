@@ -31,8 +31,8 @@ public class EnemyMovement : MonoBehaviour {
         if(navTarget != null)
         {
             // The destination is refreshed every frame so a moving target is followed. Speed is
-            // rebuilt from movementSpeedModifier, so a value from SetSpeed lasts only until the
-            // next Update.
+            // rebuilt from movementSpeedModifier, which SetSpeed sets, so a slow lasts until it is
+            // reset.
             navAgent.SetDestination(navTarget.position);
             navAgent.speed = movementSpeed * movementSpeedModifier;
         }
@@ -55,7 +55,8 @@ public class EnemyMovement : MonoBehaviour {
     /// <param name="speedModifier">Multiplier applied to the root movement speed.</param>
     public void SetSpeed(float speedModifier)
     {
-        // Has no effect before Start caches the agent.
+        // Stored so Update keeps applying it; the agent, once cached by Start, is updated at once.
+        movementSpeedModifier = speedModifier;
         if (navAgent)
         {
             navAgent.speed = movementSpeed * speedModifier;

@@ -48,7 +48,7 @@ public class TowerGhost : MonoBehaviour
     }
     public bool IsPositionValid(NodeSelect _targetNode)
     {
-        if(_targetNode.myOccupyState == NodeSelect.OccupyState.EMPTY)
+        if(_targetNode.myOccupyState == Node.OccupyState.EMPTY)
         {
             return true;
         }

@@ -39,6 +39,7 @@ public class WaveSystem : MonoBehaviour {
         if (spawnPoints.Length == 0) {
             Debug.LogError("No spawnpoints referenced!");
         }
+        SetWaveInfo(nextWave);
     }
 
     private void Update() {
@@ -118,6 +119,7 @@ public class WaveSystem : MonoBehaviour {
                 ClearWaveInfo();
             }
             nextWave++;
+            SetWaveInfo(nextWave);
             if (waveNumber != null) {
                 // The display is one-based: nextWave 0 shows "1".
                 waveNumber.text = (nextWave + 1).ToString();
