@@ -94,8 +94,8 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.now += Time.deltaTime;
             Time.unscaledNow += dt;
-            Physics.Step();
             RunStarts();
+            Physics.Step();
             foreach (var a in pendingPresses.ToArray()) a();
             pendingPresses.Clear();
             Message("Update");
@@ -181,6 +181,7 @@ namespace UnityEngine
 
         internal static void Activate(GameObject go)
         {
+            if (building) return;
             foreach (var g in Hierarchy(go).Where(g => g.activeInHierarchy).ToArray())
                 foreach (var b in g.components.OfType<Behaviour>().ToArray()) Wake(b);
         }
