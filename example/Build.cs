@@ -112,7 +112,7 @@ public static class Build
         foreach (var f in typeof(SoundList).GetFields().Where(f => !f.IsStatic))
         {
             if (f.FieldType == typeof(AudioSource))
-                f.SetValue(list, Source(f.Name, go.transform, f.Name == "railStatic" ? 0.5f : 1.5f, f.Name == "backgroundMusic"));
+                f.SetValue(list, Source(f.Name, go.transform, f.Name == "railStatic" ? 3f : 1.5f, f.Name == "backgroundMusic"));
             else if (f.FieldType == typeof(AudioClip[]))
                 f.SetValue(list, new[] { Clip(f.Name + "_1", 2f), Clip(f.Name + "_2", 2f) });
         }

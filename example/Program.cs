@@ -71,12 +71,14 @@ public static class Program
                 Host.SetKey(button, false);
                 break;
             case "press":
-                var refused = Host.Press(c[1], c.Length > 2 ? F(c[2]) : (float?)null);
+                // Object names may hold spaces; a last word that is a number is the Slider's value.
+                float? value = c.Length > 2 && float.TryParse(c[^1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : null;
+                var refused = Host.Press(string.Join(" ", c[1..(value.HasValue ? ^1 : ^0)]), value);
                 if (refused != null) System.Console.WriteLine("! " + refused);
                 Host.Frame(Host.FrameTime);
                 break;
             case "show":
-                System.Console.WriteLine(c.Length > 1 ? ShowObject(c[1]) : Show());
+                System.Console.WriteLine(c.Length > 1 ? ShowObject(string.Join(" ", c[1..])) : Show());
                 break;
             default:
                 throw new System.ArgumentException("unknown command '" + c[0] + "'");

@@ -259,7 +259,8 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool held)
         {
-            if (held) Input.held.Add(key); else Input.held.Remove(key);
+            // A release counts at once, so a press right after it is a new press.
+            if (held) Input.held.Add(key); else { Input.held.Remove(key); Input.last.Remove(key); }
         }
         public static void SetMouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
 
