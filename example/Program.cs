@@ -105,29 +105,36 @@ public static class Program
         : go.GetComponent<TMP_Text>() is TMP_Text m && m.enabled ? m.text
         : go.GetComponent<TextMesh>()?.text;
 
-    /// <summary>One object's state: where it is, and the plain values of each of its components.</summary>
+    /// <summary>One object's state: where it is and how it is turned, and the plain values (object references by name) of each of its components, with a renderer's material values other than 0.</summary>
     public static string ShowObject(string name)
     {
         var go = Host.AllObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy) ?? Host.AllObjects.FirstOrDefault(g => g.name == name);
         if (go == null) return "no object named " + name;
         var lines = new System.Collections.Generic.List<string>
         {
-            go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + " tag " + go.tag
+            go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + " rot " + go.transform.eulerAngles + " tag " + go.tag
                 + " children: " + string.Join(", ", go.transform.children().Select(t => t.name + (t.gameObject.activeSelf ? "" : " (inactive)"))),
         };
+        const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly;
+        string num(float f) => f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
         foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
-            var values = c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)
-                .Select(f => (f.Name, v: f.GetValue(c)))
-                .Concat(c.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)
-                    .Where(p => p.GetIndexParameters().Length == 0 && p.CanRead).Select(p => (p.Name, v: p.GetValue(c))))
-                .Where(p => p.v is float || p.v is int || p.v is bool || p.v is string || p.v is System.Enum || p.v is Vector3 || p.v is Color)
-                .Select(p => p.Name + "=" + (p.v is float f ? f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) : p.v));
+            // Its own members and those of its bases below Component, Behaviour and MonoBehaviour;
+            // an object reference by name, but never Renderer.material, whose getter makes a copy.
+            var types = new System.Collections.Generic.List<System.Type>();
+            for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) types.Add(t);
+            var values = types.SelectMany(t => t.GetFields(own).Select(f => (f.Name, v: f.GetValue(c)))
+                .Concat(t.GetProperties(own).Where(p => p.GetIndexParameters().Length == 0 && p.CanRead && !(c is Renderer && p.Name == "material"))
+                    .Select(p => (p.Name, v: p.GetValue(c)))))
+                .Where(p => p.v is float || p.v is int || p.v is bool || p.v is string || p.v is System.Enum || p.v is Vector3 || p.v is Color || p.v is Object o && o != null)
+                .Select(p => p.Name + "=" + (p.v is float f ? num(f) : p.v is Object o ? o.name : p.v is string t ? t.Replace("\n", " | ") : p.v));
+            var m = (c as Renderer)?.sharedMaterial;
             string extra = c is Animator a ? " state=" + Host.State(a) + " triggers=" + string.Join(",", Host.Triggers(a).Distinct())
-                : c is Renderer r ? " color=" + r.sharedMaterial?.color
+                : m != null ? " color=" + m.color + string.Concat(new[] { "_height", "_EdgeSpread", "_Power", "_MotionAmount", "_DissolveAmount" }.Where(n => m.GetFloat(n) != 0).Select(n => " " + n + "=" + num(m.GetFloat(n))))
                 : c is ParticleSystem ps ? " plays=" + Host.Plays(ps)
+                : c is SettingsMenu s ? " Volume=" + (s.audioMixer.GetFloat("Volume", out var vol) ? num(vol) : "?") + " quality=" + QualitySettings.names[QualitySettings.GetQualityLevel()] + " fullScreen=" + Screen.fullScreen
                 : "";
-            lines.Add("  " + c.GetType().Name + ": " + string.Join(" ", values) + extra);
+            lines.Add("  " + c.GetType().Name + (c is Behaviour b && !b.enabled ? " (disabled)" : "") + ": " + string.Join(" ", values) + extra);
         }
         return string.Join("\n", lines);
     }
