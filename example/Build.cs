@@ -109,6 +109,7 @@ public static class Build
     {
         var go = Obj("Sounds", parent);
         var list = go.AddComponent<SoundList>();
+        Obj("SpeechVisualizer", parent).AddComponent<SpeechVisualizer>();
         foreach (var f in typeof(SoundList).GetFields().Where(f => !f.IsStatic))
         {
             if (f.FieldType == typeof(AudioSource))

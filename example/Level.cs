@@ -315,7 +315,8 @@ public static class Level
         var enzyc = Add<Enzyclopedia>(enzycObj, e =>
         {
             e.buttonCanvas = buttonCanvas;
-            e.enzycArray = new[] { "EntryBasic", "EntryFast", "EntryHeavy" }.Select(n => new Enzyclopedia.EnzyclopediaEntries { panel = Obj(n, enzycObj.transform, active: false) }).ToArray();
+            e.enzycArray = new[] { "EntryBasic", "EntryFast", "EntryHeavy" }.Select(n => new Enzyclopedia.EnzyclopediaEntries { panel = Label(n, enzycObj.transform, n.Substring(5) + " enemy").gameObject }).ToArray();
+            foreach (var entry in e.enzycArray) entry.panel.SetActive(false);
         });
         Btn("OpenEnzycButton", enzycObj.transform, enzyc.toggleEnzyc, enzycPause.PlaySound);
         Btn("NextRightButton", buttonCanvas.transform, enzyc.nextPanelRight);

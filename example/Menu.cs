@@ -27,6 +27,7 @@ public static class Menu
         {
             indicators[i] = Obj("LevelIndicator" + (i + 1), canvas, active: false);
             int index = i + 1;
+            Label("Title", indicators[i].transform, "Level " + index);
             Btn("PlayButton", indicators[i].transform, () => loader.LoadLevel(index));
         }
         rotate.levelIndicator1 = indicators[0]; rotate.levelIndicator2 = indicators[1]; rotate.levelIndicator3 = indicators[2]; rotate.levelIndicator4 = indicators[3];
@@ -163,6 +164,7 @@ public static class Menu
             s.bulletObject = bullets;
             s.fireRate = 2;
             s.damage = 10;
+            s.bulletSpeed = 25; // closes on an enemy walking at 2 (at 10 the lerp trails it by more than the 0.1 hit distance)
         });
     }
 }
