@@ -132,6 +132,7 @@ namespace UnityEngine
         /// </summary>
         public static string Press(string objectName, float? value = null)
         {
+            RunStarts(); // Unity checks a click in the frame's Update, after the Starts
             var controls = LiveObjects().Where(g => g.name == objectName)
                 .Select(g => value.HasValue ? (Selectable)g.GetComponent<Slider>() : g.GetComponent<Button>())
                 .Where(c => c != null).ToList();
