@@ -126,6 +126,7 @@ public static class Program
             string extra = c is Animator a ? " state=" + Host.State(a) + " triggers=" + string.Join(",", Host.Triggers(a).Distinct())
                 : c is Renderer r ? " color=" + r.sharedMaterial?.color
                 : c is ParticleSystem ps ? " plays=" + Host.Plays(ps)
+                : c is TMP_Text m ? " text=" + m.text
                 : "";
             lines.Add("  " + c.GetType().Name + ": " + string.Join(" ", values) + extra);
         }
