@@ -285,6 +285,7 @@ public static class Level
         var pauseUI = Obj("PauseMenu", canvas, active: false);
         var pause = Add<PauseMenu>(Obj("PauseMenuController"), p => p.ui = pauseUI);
         var pauseSound = pauseUI.AddComponent<PauseMenuSound>();
+        pauseUI.AddComponent<PauseWhileOpen>();
         var options = Obj("Options", pauseUI.transform, active: false);
         var confirmation = Obj("Confirmation", pauseUI.transform, active: false);
         Add<ResetPauseMenu>(pauseUI, r => { r.options = options; r.confirmation = confirmation; });
