@@ -7,8 +7,8 @@ using static Build;
 /// <summary>
 /// A level scene (Level_01 to Level_07), as the editor would have saved it. Top-down: screen (x, y) is world (x, z).
 /// The rail grid has 5 x 5 nodes at x and z of -4, -2, 0, 2, 4, with no rail at (0, 0) and slow rails (penalty 5)
-/// along z = 4. A laser wagon is prebuilt on node (-4, -4). Enemies spawn at (-16, -7), walk along z = -7 past the
-/// waypoints at x = -8 and 6, and reach the home base at (12, -7).
+/// along z = 4. A laser wagon is prebuilt on node (-4, -4), but not in the tutorial level. Enemies spawn at
+/// (-16, -7), walk along z = -7 past the waypoints at x = -8 and 6, and reach the home base at (12, -7).
 /// </summary>
 public static class Level
 {
@@ -179,7 +179,7 @@ public static class Level
                 var tile = Obj("Node (" + x + "," + z + ")", aStar.transform, x, 0, z, "Node");
                 Art(tile);
                 Box(tile, 1.8f, 0.2f, 1.8f, true);
-                Add<NodeSelect>(tile, n => n.prebuildTower = x == -4 && z == -4 ? laserL1 : null);
+                Add<NodeSelect>(tile, n => n.prebuildTower = x == -4 && z == -4 && number > 1 ? laserL1 : null);
             }
 
         // Enemy path, home base and the wave spawner.
@@ -223,7 +223,8 @@ public static class Level
             w.tankIcon = icon("Icon_Heavy");
         });
 
-        Add<CurrencyManager>(core, c => { c.playerEnergy = 300; c.textComponentEnergy = energyText; });
+        // In the tutorial the first upgrade's energy is won in the fight, and the second tower costs what it tops up to.
+        Add<CurrencyManager>(core, c => { c.playerEnergy = number == 1 ? 230 : 300; c.textComponentEnergy = energyText; });
         var selection = core.AddComponent<SelectionManager>();
         var rangeEffect = Particles("RangeEffect", prefabs).gameObject;
 
@@ -348,18 +349,20 @@ public static class Level
         return go;
     }
 
-    /// <summary>Three waves; later levels send more enemies, faster.</summary>
+    /// <summary>Three waves (six in the tutorial level); later levels send more enemies, faster.</summary>
     static WaveSystem.Wave[] Waves(int number, Transform basic, Transform fast, Transform heavy)
     {
         System.Func<string, float, Transform[], WaveSystem.Wave> wave = (name, rate, enemies) => new WaveSystem.Wave { name = name, rate = rate, enemy = enemies };
         var first = new Transform[1 + number];
         for (int i = 0; i < first.Length; i++) first[i] = basic;
-        return new[]
+        var waves = new[]
         {
             wave("Wave 1", 1, first),
             wave("Wave 2", 1, number > 3 ? new[] { basic, fast, fast, basic } : new[] { basic, fast, basic }),
             wave("Wave 3", 0.5f + 0.1f * number, new[] { heavy, fast }),
         };
+        // The tutorial level sends them twice, so it lasts until the tutorial is through.
+        return number == 1 ? waves.Concat(waves).ToArray() : waves;
     }
 
     /// <summary>Level_01's tutorial: windows A to H, and the buttons the player presses in them.</summary>
