@@ -251,6 +251,7 @@ public static class Level
         Host.AddTransition(towerAnimator, "Expanded", "Closed", "CollapseTowerUI");
         Host.AddTransition(towerAnimator, "Expanded", "Closed", "CollapseTowerUIInstant");
         Host.AddTransition(towerAnimator, "Expanded", "Closed", "CloseUI");
+        Host.AddTransition(towerAnimator, "Closed", "Closed", "CloseUI"); // the closed panel takes the close set every frame
         var towerUI = Add<TowerUI>(towerUIObj, t => t.towerRangeEffect = rangeEffect);
         Btn("ToggleTowerUIButton", towerUIObj.transform, towerUI.SwitchTowerUIState);
         Tmp("Label", Btn("UpgradeTowerButton", towerUIObj.transform).transform, "Up");
