@@ -112,7 +112,7 @@ public static class Program
         if (go == null) return "no object named " + name;
         var lines = new System.Collections.Generic.List<string>
         {
-            go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + " tag " + go.tag
+            go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + (go.transform.rotation == Quaternion.identity ? "" : " rotation " + go.transform.eulerAngles) + " tag " + go.tag
                 + " children: " + string.Join(", ", go.transform.children().Select(t => t.name + (t.gameObject.activeSelf ? "" : " (inactive)"))),
         };
         foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
@@ -125,6 +125,7 @@ public static class Program
                 .Select(p => p.Name + "=" + (p.v is float f ? f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) : p.v));
             string extra = c is Animator a ? " state=" + Host.State(a) + " triggers=" + string.Join(",", Host.Triggers(a).Distinct())
                 : c is Renderer r ? " color=" + r.sharedMaterial?.color
+                : c is Image img ? " color=" + img.color
                 : c is ParticleSystem ps ? " plays=" + Host.Plays(ps)
                 : "";
             lines.Add("  " + c.GetType().Name + ": " + string.Join(" ", values) + extra);
