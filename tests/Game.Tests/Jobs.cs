@@ -240,7 +240,7 @@ public class Jobs : Game
         Assert.Equal("Level_02", Scenes);
         Do("wait 0.2");
         Assert.Equal("Level_03", Scenes);
-        Do("press BuyBulletTower; key Escape; press PauseRestartButton; wait 0.1");
+        Do("press BuyBulletTower; key Escape; wait 0.1; press PauseRestartButton; wait 0.1");
         Assert.Equal(("Level_03", "300", 1f), (Scenes, Txt("EnergyText"), Time.timeScale));
         EndLevel.instance.GameLost();
         Do("press EndMenuButton; wait 0.2; key Space; wait 1.3");
@@ -293,16 +293,17 @@ public class Jobs : Game
         Assert.True(Active("TutorialWindowD") && !Active("TutorialWindowC"));
         Assert.NotNull(Host.Press("BuyBulletTower"));
         Do("press TutorialSkipWaitButton; wait 0.1");
-        Assert.True(Active("TutorialWindowE") && !Active("TutorialWindowD") && !Active("WaveSpawner"));
+        Assert.True(Active("WaveSpawner") && !Active("TutorialWindowD"));
+        Time.timeScale = 3;
+        Assert.True(Until(() => Active("TutorialWindowE"), 30));
+        Assert.False(Active("WaveSpawner"));
         Do("click -2 -4; press UpgradeTowerButton; wait 0.1");
         Assert.True(Active("WaveSpawner") && !Active("TutorialWindowE"));
-        Time.timeScale = 3;
         Assert.True(Until(() => Active("TutorialWindowF"), 30));
         Do("click -2 -4; click -2 2");
         Assert.True(Until(() => Active("TutorialWindowG"), 20));
         Assert.False(Active("TutorialWindowF"));
-        // Level_01's prebuilt laser makes the second tower cost 220, above the tutorial's top-up to 150: meanwhile debug energy.
-        Do("press DebugButton; press InfiniteEnergyButton; press DebugButton; press BuyBulletTower; click 2 -4; wait 0.1");
+        Do("press BuyBulletTower; click 2 -4; wait 0.1");
         Assert.True(Active("TutorialWindowH") && !Active("TutorialWindowG"));
         Assert.True(C<Button>("SellTowerButton").enabled);
         Do("press TutorialFinishButton; wait 0.1");

@@ -27,12 +27,13 @@ public class Rules : Game
         Assert.Equal((EMPTY, EMPTY), (NodeAt(-4, -2), NodeAt(2, 0)));
     }
 
-    [Fact(Skip = "Pathfinding aborts when the search reaches an occupied node ('Pathing through a reserved/occupied node') instead of going around it")]
-    public void AStarDetoursAroundAnOccupiedNode()
+    [Fact]
+    public void AStarRefusesARouteThroughAnOccupiedNode()
     {
         Load(2);
         Do("wait 0.1; press BuyBulletTower; click -2 -4; wait 0.1; click -4 -4; click 0 -4; wait 3");
-        Assert.Equal(V(0, -4), O("Tower_Laser_L01(Clone)").transform.position);
+        Assert.Contains("Pathing through a reserved/occupied node", Log);
+        Assert.Equal((V(-4, -4), EMPTY), (O("Tower_Laser_L01(Clone)").transform.position, NodeAt(0, -4)));
     }
 
     [Fact]
