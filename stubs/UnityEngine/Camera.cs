@@ -1,5 +1,7 @@
 // Stand-in for Unity: Camera (a plain top-down view: screen x,y map to world x,z) and UnityEngine.AI.NavMeshAgent
 // (moves straight toward its destination, no NavMesh). Plain code, not Unity's.
+using System.Linq;
+
 namespace UnityEngine
 {
     public partial class Camera : Behaviour
@@ -12,14 +14,7 @@ namespace UnityEngine
             get
             {
                 if (IsMain(cached)) return cached;
-                cached = null;
-                foreach (var go in Host.objects.ToArray())
-                {
-                    if (go.destroyed || go.tag != "MainCamera" || !go.activeInHierarchy) continue;
-                    foreach (var comp in go.components)
-                        if (comp is Camera c && IsMain(c)) return cached = c;
-                }
-                return null;
+                return cached = Host.Live<Camera>().FirstOrDefault(IsMain);
             }
         }
         static bool IsMain(Camera c) => c != null && c.enabled && c.gameObject.tag == "MainCamera" && c.gameObject.activeInHierarchy;

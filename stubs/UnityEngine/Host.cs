@@ -27,14 +27,10 @@ namespace UnityEngine
         static readonly List<(SceneDef def, LoadSceneMode mode, AsyncOperation op)> pendingLoads = new List<(SceneDef, LoadSceneMode, AsyncOperation)>();
         static readonly List<System.Action> pendingPresses = new List<System.Action>();
         internal static bool building;
-        static SceneData buildingScene;
-        internal static Coroutine Current;
 
         /// <summary>Set by Application.Quit: the host's loop ends.</summary>
         public static bool QuitRequested { get; internal set; }
         public static float FrameTime = 0.02f;
-
-        internal static SceneData TargetScene => buildingScene ?? loaded.FirstOrDefault();
 
         /// <summary>Registers a scene: its build index, name and the builder that makes its objects.</summary>
         public static void AddScene(int buildIndex, string name, System.Action build)
@@ -72,9 +68,8 @@ namespace UnityEngine
             loaded.Add(scene);
             int first = objects.Count;
             building = true;
-            buildingScene = scene;
             try { def.build(); }
-            finally { building = false; buildingScene = null; }
+            finally { building = false; }
             foreach (var go in objects.Skip(first).Where(g => g.tr.parent == null).ToArray())
                 if (go.activeInHierarchy) Activate(go);
         }
@@ -90,7 +85,6 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.now += Time.deltaTime;
             Time.unscaledNow += dt;
@@ -100,13 +94,7 @@ namespace UnityEngine
             pendingPresses.Clear();
             Message("Update");
             foreach (var c in coroutines.ToArray())
-            {
-                if (c.done || c.owner.destroyed) continue;
-                if (!c.Ready) continue;
-                Current = c;
-                c.Step();
-                Current = null;
-            }
+                if (c.Ready && !c.owner.destroyed) c.Step();
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
             RunStarts();
             Message("LateUpdate");
@@ -223,7 +211,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner, methodName = methodName };
             c.stack.Push(routine);
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -232,11 +220,7 @@ namespace UnityEngine
                 return c;
             }
             coroutines.Add(c);
-            var outer = Current;
-            Current = c;
             c.Step();
-            c.lastFrame = Time.frameCount;
-            Current = outer;
             return c;
         }
 
@@ -286,7 +270,6 @@ namespace UnityEngine.SceneManagement
         public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager

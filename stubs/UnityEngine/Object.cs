@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -70,7 +69,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal readonly Transform tr;
         internal bool activeSelfFlag = true;
-        internal SceneData scene;
         public string tag = "Untagged";
         public int layer;
 
@@ -78,19 +76,12 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            scene = Host.TargetScene;
             tr = new Transform();
             Attach(tr);
             Host.objects.Add(this);
         }
-        public GameObject(string name, params System.Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-
         public Transform transform => tr;
         public GameObject gameObject => this;
-        public Scene sceneInfo => scene == null ? default : scene.Info;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
 
@@ -226,22 +217,17 @@ namespace UnityEngine
             return routine == null ? null : Host.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
 
-        public void Invoke(string methodName, float time) => StartCoroutine(Repeat(methodName, time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Repeat(methodName, time, repeatRate));
-        public void CancelInvoke() => Host.StopCoroutines(this, c => c.methodName == "Invoke:");
         IEnumerator Repeat(string methodName, float time, float repeatRate)
         {
-            Host.Current.methodName = "Invoke:";
             yield return new WaitForSeconds(time);
-            do
+            while (true)
             {
                 Send(methodName);
                 yield return new WaitForSeconds(repeatRate);
-            } while (repeatRate >= 0);
+            }
         }
     }
 
@@ -256,7 +242,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -306,12 +291,9 @@ namespace UnityEngine
     {
         internal static double now, unscaledNow;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)now;
         public static double timeAsDouble => now;
-        public static float unscaledTime => (float)unscaledNow;
-        public static float realtimeSinceStartup => (float)unscaledNow;
         public static int frameCount { get; internal set; }
     }
 
@@ -322,8 +304,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool anyKeyDown => down.Count > 0;
-        public static bool anyKey => held.Count > 0;
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
 
         internal static void BeginFrame()

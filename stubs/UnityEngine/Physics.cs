@@ -2,6 +2,7 @@
 // queries) and the per-frame step: bodies, NavMeshAgents, trigger enter/exit messages and OnMouse messages.
 // Plain code written from Unity's documented behaviour; boxes are axis-aligned, nothing collides.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.AI;
 
 namespace UnityEngine
@@ -251,26 +252,13 @@ namespace UnityEngine
         }
 
         // Enabled colliders on active, live objects.
-        static List<Collider> Colliders()
-        {
-            var list = new List<Collider>();
-            var objects = Host.objects;
-            for (int i = 0; i < objects.Count; i++)
-            {
-                var go = objects[i];
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                var comps = go.components;
-                for (int j = 0; j < comps.Count; j++)
-                    if (comps[j] is Collider c && !c.destroyed && c.enabled) list.Add(c);
-            }
-            return list;
-        }
+        static List<Collider> Colliders() => Host.Live<Collider>().Where(c => c.enabled).ToList();
 
         // ---- the step ----
 
         struct Entry { internal Collider c; internal Rigidbody rb; internal Shape s; }
 
-        static readonly Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>(new PairComparer());
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(new PairComparer());
         static GameObject hovered;
 
         sealed class PairComparer : IEqualityComparer<(Collider, Collider)>
@@ -282,18 +270,8 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.deltaTime;
-            var bodies = new List<Rigidbody>();
-            var agents = new List<NavMeshAgent>();
-            foreach (var go in Host.objects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                foreach (var comp in go.components)
-                {
-                    if (comp.destroyed) continue;
-                    if (comp is Rigidbody rb) bodies.Add(rb);
-                    else if (comp is NavMeshAgent a && a.enabled) agents.Add(a);
-                }
-            }
+            var bodies = Host.Live<Rigidbody>().ToList();
+            var agents = Host.Live<NavMeshAgent>().Where(a => a.enabled).ToList();
             // An agent drives its object's position, so the body under it is not moved by physics.
             foreach (var rb in bodies)
             {
@@ -329,11 +307,11 @@ namespace UnityEngine
             }
 
             var exits = new List<(Collider, Collider)>();
-            foreach (var key in touching.Keys)
+            foreach (var key in touching)
                 if (!nowSet.Contains(key) && key.Item1.Live && key.Item2.Live) exits.Add(key);
-            var enters = now.FindAll(k => !touching.ContainsKey(k));
+            var enters = now.FindAll(k => !touching.Contains(k));
             touching.Clear();
-            foreach (var k in now) touching[k] = true;
+            touching.UnionWith(now);
 
             foreach (var (a, b) in exits) { Tell(a, "OnTriggerExit", b); Tell(b, "OnTriggerExit", a); }
             foreach (var (a, b) in enters) { Tell(a, "OnTriggerEnter", b); Tell(b, "OnTriggerEnter", a); }
@@ -366,8 +344,7 @@ namespace UnityEngine
             if (Input.GetMouseButtonDown(0)) SendStarted(over, "OnMouseDown");
         }
 
-        // The host steps physics before Start, so an object's first frame would get mouse messages before its Start;
-        // they go only to scripts that have started (in Unity, Start comes first).
+        // Mouse messages go only to scripts that have started (a disabled script that never started gets none).
         static void SendStarted(GameObject go, string message)
         {
             foreach (var comp in go.components.ToArray())

@@ -151,7 +151,6 @@ namespace UnityEngine
 
         static string PressBlocked(Selectable control)
         {
-            if (!control.gameObject.activeInHierarchy) return "no active control named " + control.name;
             if (!control.enabled || !control.interactable) return control.name + " is not interactable";
             for (var t = control.transform; t != null; t = t.parent)
                 if (t.gameObject.components.OfType<GraphicRaycaster>().Any(r => !r.destroyed && !r.enabled))
