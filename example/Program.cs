@@ -55,8 +55,9 @@ public static class Program
                 break;
             case "key":
                 var key = (KeyCode)System.Enum.Parse(typeof(KeyCode), c[1], true);
+                if (c.Length < 3) { Host.Tap(key); break; }
                 Host.SetKey(key, true);
-                if (c.Length > 2) Host.Run(F(c[2])); else Host.Frame(Host.FrameTime);
+                Host.Run(F(c[2]));
                 Host.SetKey(key, false);
                 break;
             case "move":
@@ -65,10 +66,7 @@ public static class Program
                 break;
             case "click":
                 Host.SetMouse(F(c[1]), F(c[2]));
-                var button = KeyCode.Mouse0 + (c.Length > 3 ? int.Parse(c[3]) : 0);
-                Host.SetKey(button, true);
-                Host.Frame(Host.FrameTime);
-                Host.SetKey(button, false);
+                Host.Tap(KeyCode.Mouse0 + (c.Length > 3 ? int.Parse(c[3]) : 0));
                 break;
             case "press":
                 // Object names may hold spaces; a last word that is a number is the Slider's value.
