@@ -28,6 +28,13 @@ public abstract class Game : IDisposable
 
     protected string Log => log.ToString();
 
+    /// <summary>PlayerPrefs as an earlier run of the game left them in the file.</summary>
+    protected void SavedScores(string prefs)
+    {
+        File.WriteAllText(Prefs, prefs);
+        Host.PrefsPath = Prefs;
+    }
+
     /// <summary>A sound that started, as the stand-in prints it.</summary>
     protected bool Played(string source) => Log.Contains("♪ " + source + ":");
 

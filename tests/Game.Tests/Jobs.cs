@@ -209,8 +209,7 @@ public class Jobs : Game
     [Fact]
     public void J11_Score()
     {
-        System.IO.File.WriteAllText(Prefs, "scoreLevel_02=100\ntotalScore=100\n");
-        Host.PrefsPath = Prefs;
+        SavedScores("scoreLevel_02=100\ntotalScore=100\n");
         Load(2);
         Do("wait 0.1");
         Assert.Equal(("1000", "100"), (Txt("CurrentScore"), Txt("HighScore")));
@@ -356,8 +355,7 @@ public class Jobs : Game
     [Fact]
     public void J17_ScoresAndUnlocking()
     {
-        System.IO.File.WriteAllText(Prefs, "scoreLevel_01=700\nscoreLevel_02=500\n");
-        Host.PrefsPath = Prefs;
+        SavedScores("scoreLevel_01=700\nscoreLevel_02=500\n");
         Load(0);
         Do("wait 0.3");
         Assert.Equal("1200", Txt("TotalScore"));

@@ -58,8 +58,7 @@ public class Rules : Game
     [Fact]
     public void ScoreKeeping()
     {
-        System.IO.File.WriteAllText(Prefs, "scoreLevel_01=300\nscoreLevel_02=900\ntotalScore=1200\n");
-        Host.PrefsPath = Prefs;
+        SavedScores("scoreLevel_01=300\nscoreLevel_02=900\ntotalScore=1200\n");
         Load(2);
         Do("wait 0.1");
         var home = Object.FindObjectOfType<HomebaseHealth>();
@@ -81,8 +80,7 @@ public class Rules : Game
     [Fact]
     public void LevelUnlocking()
     {
-        System.IO.File.WriteAllText(Prefs, "scoreLevel_01=100\nscoreLevel_03=50\nscoreLevel_06=1\n");
-        Host.PrefsPath = Prefs;
+        SavedScores("scoreLevel_01=100\nscoreLevel_03=50\nscoreLevel_06=1\n");
         Load(0);
         Do("wait 0.3");
         var buttons = Enumerable.Range(2, 6).Select(n => C<Button>($"Level{n}Button")).ToArray();
