@@ -1,5 +1,5 @@
 // Stand-in for Unity: the host's side of the engine (not a Unity name). It keeps the objects of the loaded
-// scenes, runs Unity's frame (input, physics, Start, Update, coroutines, LateUpdate, end-of-frame destroys and
+// scenes, runs Unity's frame (input, Start, physics, Update, coroutines, LateUpdate, end-of-frame destroys and
 // scene loads), registers scenes by build index and name, and takes keys, the mouse and UI presses.
 using System.Collections;
 using System.Collections.Generic;
@@ -8,18 +8,11 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    internal sealed class SceneData
-    {
-        internal int buildIndex;
-        internal string name;
-        internal Scene Info => new Scene(name, buildIndex);
-    }
-
     public static partial class Host
     {
         internal class SceneDef { internal int index; internal string name; internal System.Action build; }
         static readonly List<SceneDef> defs = new List<SceneDef>();
-        internal static readonly List<SceneData> loaded = new List<SceneData>();
+        internal static readonly List<Scene> loaded = new List<Scene>();
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Behaviour> pendingStart = new List<Behaviour>();
@@ -64,8 +57,7 @@ namespace UnityEngine
                 loaded.Clear();
                 pendingDestroy.Clear();
             }
-            var scene = new SceneData { buildIndex = def.index, name = def.name };
-            loaded.Add(scene);
+            loaded.Add(new Scene(def.name, def.index));
             int first = objects.Count;
             building = true;
             try { def.build(); }
@@ -274,7 +266,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => Host.loaded.Count == 0 ? default : Host.loaded[0].Info;
+        public static Scene GetActiveScene() => Host.loaded.Count == 0 ? default : Host.loaded[0];
         public static void LoadScene(int sceneBuildIndex) => Host.RequestLoad(Host.Def(sceneBuildIndex), LoadSceneMode.Single);
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Host.RequestLoad(Host.Def(sceneName), mode);
