@@ -373,7 +373,7 @@ public static class Level
         var go = Obj("Tutorial", canvas);
         go.AddComponent<AudioSource>();
         var tutorial = go.AddComponent<Tutorial>();
-        tutorial.cameraController = GameObject.Find("Main Camera") ?? Object.FindObjectOfType<Camera>().gameObject;
+        tutorial.cameraController = GameObject.Find("Main Camera");
         tutorial.transitionSpeed = 2;
         tutorial.firstUpgradeCost = 150;
         tutorial.spawner = new[] { new Tutorial.WaveSpawner { waveSpawner = waveSpawner } };
