@@ -113,6 +113,10 @@ public class ShootingAoE : MonoBehaviour
             if (target)     //if the element is not destroyed
             {
                 target.GetComponent<EnemyHealth>().Health -= damage;
+                if (target.GetComponent<EnemyHealth>().Health <= 0)
+                {
+                    target.GetComponent<EnemyHealth>().killedByTower = true;
+                }
             }
         }
     }

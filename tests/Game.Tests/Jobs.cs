@@ -182,6 +182,8 @@ public class Jobs : Game
         Do("wait 1; key U; wait 0.1");
         Assert.Null(O("Tower_Shock_L01(Clone)"));
         Assert.Equal(V(-2, 0), O("Tower_Shock_L02(Clone)").transform.position);
+        Do("click -2 0; click -2 -4");
+        Assert.True(Until(() => Txt("EnergyText") == "265", 10));
     }
 
     [Fact]
