@@ -30,6 +30,7 @@ public class HomebaseHealth : MonoBehaviour
                 SoundList.instance.BaseWasDestroyed();
                 DestroyBase();
                 EndLevel.instance.GameLost();
+                FindObjectOfType<WaveSystem>(true).state = WaveSystem.SpawnState.LOOSING;
             }
         }
     }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// COUNTING counts down, SPAWNING covers the spawn coroutine, and WAITING lasts until no
-/// Enemy-tagged object is left. WINNING stops everything.
+/// Enemy-tagged object is left. WINNING and LOOSING stop everything.
 /// </summary>
 public class WaveSystem : MonoBehaviour {
     public float timeBetweenWaves = 5f;
@@ -57,6 +57,7 @@ public class WaveSystem : MonoBehaviour {
                 break;
             // to end wave spawning
             case SpawnState.WINNING:
+            case SpawnState.LOOSING:
                 return;
         }
 
@@ -167,6 +168,9 @@ public class WaveSystem : MonoBehaviour {
 
                 // rate is spawns per second: 2 gives 0.5 s gaps. rate must be above zero.
                 yield return new WaitForSeconds(1f / _wave.rate);
+                if (state == SpawnState.LOOSING) {
+                    yield break;
+                }
             }
 
         }

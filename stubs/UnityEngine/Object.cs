@@ -49,6 +49,8 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => Host.Live<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>
+            includeInactive ? Host.AllObjects.SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().FirstOrDefault() : FindObjectOfType<T>();
         public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
         public static Object[] FindObjectsOfType(System.Type type)
         {

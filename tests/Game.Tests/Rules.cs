@@ -139,11 +139,20 @@ public class Rules : Game
         home.BaseHealth = 4;
         Assert.Single(Log.Split('\n'), l => l.StartsWith("♪ baseIsAboutToFall"));
         Assert.False(Active("LoseText"));
+        Assert.True(Until(() => Tagged("Enemy").Length > 0, 5));
+        var first = Tagged("Enemy")[0];
         home.BaseHealth = 0;
         Do("wait 0.05");
         Assert.Null(O("Homebase"));
         Assert.True(Played("baseWasDestroyed") && Active("LoseText") && Active("EndRetryButton") && Active("EndMenuButton"));
         Assert.False(Active("WinText") || Active("PlayerUI") || Active("TowerBuyUI") || Active("TowerUI"));
+        Assert.False(Until(() => Active("WinText") || Tagged("Enemy").Any(e => e != first), 40));
+        Assert.DoesNotContain("Exception", Log);
+        Load(1);
+        Do("wait 0.1");
+        Object.FindObjectOfType<HomebaseHealth>().BaseHealth = 0;
+        Object.FindObjectOfType<Tutorial>().UnPauseSpawning();
+        Assert.False(Until(() => Tagged("Enemy").Length > 0, 10));
     }
 
     [Fact]
