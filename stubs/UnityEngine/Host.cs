@@ -224,7 +224,7 @@ namespace UnityEngine
         // ---- queries ----
 
         internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed && g.activeInHierarchy);
-        internal static IEnumerable<Component> LiveComponents() => LiveObjects().SelectMany(g => g.components).Where(c => !c.destroyed);
+        internal static IEnumerable<Component> LiveComponents(bool includeInactive = false) => (includeInactive ? AllObjects : LiveObjects()).SelectMany(g => g.components).Where(c => !c.destroyed);
         internal static IEnumerable<T> Live<T>() => LiveComponents().OfType<T>();
 
         /// <summary>Every object of the loaded scenes, active or not, in creation order.</summary>

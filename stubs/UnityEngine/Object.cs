@@ -49,8 +49,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => Host.Live<T>().FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>
-            includeInactive ? Host.AllObjects.SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().FirstOrDefault() : FindObjectOfType<T>();
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => Host.LiveComponents(includeInactive).OfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
         public static Object[] FindObjectsOfType(System.Type type)
         {
