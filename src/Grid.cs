@@ -148,10 +148,10 @@ public class Grid : MonoBehaviour
     {
         //Lets use inverce lerp to figure out where our worldPos lies
         //First we need to convert the incoming world position to 0 (left corner) and 1 (right corner)
-        float percentX = (worldPosition.x + gridWorldSize.x / 2) / gridWorldSize.x;
-        // Measured from the world origin, with world z mapping to grid y. Example: width 20 and x
-        // = 5 give 0.75.
-        float percentY = (worldPosition.z + gridWorldSize.y / 2) / gridWorldSize.y;
+        float percentX = (worldPosition.x - transform.position.x + gridWorldSize.x / 2) / gridWorldSize.x;
+        // Measured from the grid's centre, with world z mapping to grid y. Example: width 20 and x
+        // = 5 from the centre give 0.75.
+        float percentY = (worldPosition.z - transform.position.z + gridWorldSize.y / 2) / gridWorldSize.y;
 
         // Clamp it to 0 and 1 so that we stay within the grid
         percentX = Mathf.Clamp01(percentX);

@@ -40,7 +40,7 @@ public class ScreenTyping : MonoBehaviour
       // Shows one more character every typeDelay seconds. The tutorial sound stops at the last
       // step.
       for (int i = 0; i < msg.Length; i++) {
-        textComp.SetText(msg.Substring(0, i));
+        textComp.SetText(msg.Substring(0, i + 1));
           yield return new WaitForSeconds(typeDelay);
           if(i == msg.Length - 1){
             StopTyping();

@@ -157,7 +157,8 @@ public class Shooting : MonoBehaviour
 
     /// <summary>
     /// Each frame the bullet covers bulletSpeed * deltaTime of the remaining distance, e.g. 10 *
-    /// 0.016 = 16%, so it slows as it closes. It hits within 0.1 units.
+    /// 0.016 = 16%, so it slows as it closes. It hits within 0.1 units; a lost target ends the
+    /// flight.
     /// </summary>
     IEnumerator MoveBullet(Transform currentBullet)
     {
@@ -165,9 +166,9 @@ public class Shooting : MonoBehaviour
             yield return null;
         }
 
-        while (Vector3.Distance(currentBullet.position, target.position) > 0.1f){
+        while (target == null || Vector3.Distance(currentBullet.position, target.position) > 0.1f){
             if(target == null){
-                yield return null;
+                yield break;
             }
             
             currentBullet.position = Vector3.Lerp(currentBullet.position, target.position, bulletSpeed * Time.deltaTime);

@@ -13,13 +13,13 @@ public class TimeSpeedControll : MonoBehaviour
     }
 
     public void SpeedUpTime(){
-        // Each call moves timeScale by 0.1, and 1 is normal speed. Cooldowns and waits scale with
-        // it.
+        // Each call moves timeScale by 0.1, and 1 is normal speed; slowing down stops at 0.1.
+        // Cooldowns and waits scale with it.
         Time.timeScale += 0.1f;
     }
 
     public void SlowDownTime(){
-        Time.timeScale -= 0.1f;
+        Time.timeScale = Mathf.Max(Time.timeScale - 0.1f, 0.1f);
     }
 
     public void ResetTime(){

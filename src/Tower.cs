@@ -236,7 +236,7 @@ public class Tower : MonoBehaviour
                 if (target == null)
                 {
                     // While there is no target, every pooled bullet is returned to the holding
-                    // position.
+                    // position; one in flight is put back on its course by its MoveBullet.
                     foreach (var bullet in bulletsBuffer)
                     {
                         bullet.transform.position = bufferHoldingPos;
@@ -311,7 +311,7 @@ public class Tower : MonoBehaviour
         // The target is captured at firing time, so a later retarget does not redirect a bullet
         // already in flight.
         Transform targetRef = target;
-        currentBullet.position = currentMuzzle.position;
+        Vector3 bulletPosition = currentBullet.position = currentMuzzle.position;
 
         // By the time this coroutine runs, ShootBullet has already moved currentMuzzleIndex on, so
         // the flash played here belongs to the next muzzle's slot, moved to the firing muzzle.
@@ -320,10 +320,11 @@ public class Tower : MonoBehaviour
         muzzleEffectBuffer[currentMuzzleIndex].GetComponent<ParticleSystem>().Play();
 
         // The bullet flies until it is within 0.3 units of the target, or until the target is
-        // destroyed, which ends the flight with no damage.
-        while (targetRef && Vector3.Distance(currentBullet.position, targetRef.position) > 0.3f)
+        // destroyed, which ends the flight with no damage. It keeps its own position, so Update
+        // parking the bullets while the tower has no target does not stop its flight.
+        while (targetRef && Vector3.Distance(bulletPosition, targetRef.position) > 0.3f)
         {
-            currentBullet.position = Vector3.MoveTowards(currentBullet.position, targetRef.position, bulletSpeed * Time.deltaTime);
+            currentBullet.position = bulletPosition = Vector3.MoveTowards(bulletPosition, targetRef.position, bulletSpeed * Time.deltaTime);
             currentBullet.LookAt(targetRef);
             yield return null;
         }

@@ -28,10 +28,10 @@ public class Waves : MonoBehaviour {
 
     public Wave[] waves = new Wave[1];
     /// <summary>
-    /// Static, so the index is shared across instances and survives scene loads. Starting at -1
-    /// makes the first call run wave 0.
+    /// Each spawner keeps its own index, and a loaded scene starts anew. Starting at -1 makes the
+    /// first call run wave 0.
     /// </summary>
-    public static int currentWaveIndex = -1;
+    public int currentWaveIndex = -1;
 
     private void Update() {
         if (Input.GetKeyDown(KeyCode.Space)) {

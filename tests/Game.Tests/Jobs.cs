@@ -43,6 +43,8 @@ public class Jobs : Game
         Assert.Equal(V(2, -4), laser.transform.position);
         Assert.Equal((Node.OccupyState.OCCUPIED, Color.red), (NodeAt(2, -4), NodeColor(2, -4)));
         Assert.Equal((Node.OccupyState.EMPTY, Color.gray), (NodeAt(-4, -4), NodeColor(-4, -4)));
+        var moved = Object.Instantiate(C<Grid>("A*"), V(20, 0), Quaternion.identity);
+        Assert.Equal((V(22, -4), true, false), (moved.NodeFromWorldPoint(V(22, -4)).worldPosition, moved.NodeFromWorldPoint(V(22, -4)).walkable, moved.NodeFromWorldPoint(V(20, 0)).walkable));
     }
 
     [Fact]
@@ -148,6 +150,12 @@ public class Jobs : Game
         Assert.All(flashes, f => Assert.True(Host.Plays(f) > 0));
         Do("wait 0.05");
         Assert.Equal("285", Txt("EnergyText"));
+        var bullets = tower.GetComponentsInChildren<Transform>().Where(t => t.name == "Bullet_L1(Clone)").ToArray();
+        System.Func<float> health = () => Tagged("Enemy").Sum(e => e.GetComponent<EnemyHealth>().Health);
+        Assert.True(Until(() => bullets.Any(b => b.position.y > -50)));
+        float before = health();
+        tower.GetComponent<Tower>().range = 0;
+        Assert.True(Until(() => health() < before, 1));
     }
 
     [Fact]
@@ -272,6 +280,8 @@ public class Jobs : Game
         Assert.Equal(1.2f, Time.timeScale, 3);
         Do("press SlowDownButton");
         Assert.Equal(1.1f, Time.timeScale, 3);
+        Do(string.Join(";", Enumerable.Repeat("press SlowDownButton", 12)));
+        Assert.Equal(0.1f, Time.timeScale, 3);
         Do("press ResetSpeedButton; press DebugButton");
         Assert.Equal((true, 0f), (Active("DebugGUI"), Time.timeScale));
         Do("press InfiniteEnergyButton; press DebugButton; press BuyLaserTower; click 2 2; wait 0.1");
@@ -430,8 +440,7 @@ public class Jobs : Game
         Assert.Equal(msg.Substring(0, 11), text.text);
         Assert.True(Played("tutorialSound"));
         Do("wait 3");
-        Assert.StartsWith(text.text, msg);
-        Assert.InRange(text.text.Length, msg.Length - 1, msg.Length);
+        Assert.Equal(msg, text.text);
         Do("press TerminalButton; wait 4; press TerminalButton; wait 0.5");
         Assert.StartsWith(text.text, msg);
         Assert.InRange(text.text.Length, 1, msg.Length - 5);
@@ -455,8 +464,11 @@ public class Jobs : Game
         Do("key Space");
         Assert.Contains("Current Wave: Wave 2 - \n - Enemies remaining: 2", Txt("WaveInfo"));
         Do("key Space; key Space");
-        Assert.Equal(2, Waves.currentWaveIndex);
+        Assert.Equal(2, C<Waves>("Waves").currentWaveIndex);
         Assert.Contains("Current Wave: Wave 3 - ", Txt("WaveInfo"));
+        Load(0);
+        Do("press ConceptButton; wait 0.1; key Space");
+        Assert.Contains("Current Wave: Wave 1 - ", Txt("WaveInfo"));
     }
 
     [Fact]
