@@ -13,7 +13,7 @@ public class FloatingText : MonoBehaviour
         // a random jitter on each axis.
         Destroy(this.gameObject, destroyTime);
         transform.localPosition += offset;
-        transform.localPosition += new Vector3(Random.Range(-randomizedIntensity.x, randomizedIntensity.y), Random.Range(-randomizedIntensity.x, randomizedIntensity.y), Random.Range(-randomizedIntensity.x, randomizedIntensity.y));
+        transform.localPosition += new Vector3(Random.Range(-randomizedIntensity.x, randomizedIntensity.x), Random.Range(-randomizedIntensity.y, randomizedIntensity.y), Random.Range(-randomizedIntensity.z, randomizedIntensity.z));
     }
 
     // Update is called once per frame

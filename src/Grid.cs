@@ -14,7 +14,7 @@ public class Grid : MonoBehaviour
     public Vector2 gridWorldSize;
     public float nodeRadius;
     public TerrainType[] walkableRegions;
-    LayerMask walkableMask = 10;
+    LayerMask walkableMask = 0;
     Dictionary<int, int> walkableRegionsDictionary = new Dictionary<int, int>();
 
     Node[,] grid; //Save all grid nodes

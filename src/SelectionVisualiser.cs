@@ -25,7 +25,8 @@ public class SelectionVisualiser : MonoBehaviour
 
     private void OnMouseOver()
     {
-        GetComponent<Renderer>().material.color = onHoverColor;
+        if (GetComponent<Renderer>().material.color != onClickColor)
+            GetComponent<Renderer>().material.color = onHoverColor;
     }
 
     private void OnMouseExit()

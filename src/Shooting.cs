@@ -180,7 +180,7 @@ public class Shooting : MonoBehaviour
         // when firing.
         target.GetComponent<EnemyHealth>().Health -= damage;
 
-        GameObject currentImpactEffect = impactEffectBuffer[bulletsBufferIndex];
+        GameObject currentImpactEffect = impactEffectBuffer[System.Array.IndexOf(bulletsBuffer, currentBullet.gameObject)];
         currentImpactEffect.GetComponent<ParticleSystem>().Play();
         currentImpactEffect.transform.position = target.position;
         currentImpactEffect.transform.LookAt(transform);

@@ -54,7 +54,7 @@ public class Tower : MonoBehaviour
     /// above the tower. The loop stops once _height reaches 2, because the lerp target of 2.1 is
     /// only approached, never reached.
     /// </summary>
-    IEnumerator BuildTowerEffects(Material mat)
+    IEnumerator BuildTowerEffects(Material mat, bool movesEffect)
     {
         // Each renderer's coroutine resets its own material, so all parts start the build from the
         // bottom together.
@@ -62,7 +62,7 @@ public class Tower : MonoBehaviour
 
         while (mat.GetFloat("_height") < 2)
         {
-            towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
+            if (movesEffect) towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
             mat.SetFloat("_height", Mathf.Lerp(mat.GetFloat("_height"), 2.1f, 0.8f * Time.deltaTime));
             yield return (0);
         }
@@ -85,7 +85,7 @@ public class Tower : MonoBehaviour
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
         foreach(Renderer rend in renderers)
         {
-            StartCoroutine(BuildTowerEffects(rend.material));
+            StartCoroutine(BuildTowerEffects(rend.material, rend == renderers[0]));
         }
         SoundList.instance.TowerBuild();
 
@@ -348,7 +348,7 @@ public class Tower : MonoBehaviour
             if (Physics.Raycast(ray, out RaycastHit hit, range, layerMask: 13) && hit.collider.CompareTag("Enemy"))
             {
                 // show impact vfx
-                impactClone = impactEffectBuffer[bulletsBufferIndex];
+                impactClone = impactEffectBuffer[System.Array.IndexOf(bulletsBuffer, currentBullet.gameObject)];
                 impactClone.GetComponent<ParticleSystem>().Play();
                 impactClone.transform.position = hit.collider.ClosestPoint(transform.position);
                 impactClone.transform.LookAt(transform);

@@ -17,20 +17,20 @@ public class TowerShaderEffects : MonoBehaviour
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
         foreach(Renderer rend in renderers)
         {
-            StartCoroutine(BuildTowerEffects(rend.material));
+            StartCoroutine(BuildTowerEffects(rend.material, rend == renderers[0]));
         }
 
         SoundList.instance.TowerBuild();
     }
 
-    IEnumerator BuildTowerEffects(Material mat)
+    IEnumerator BuildTowerEffects(Material mat, bool movesEffect)
     {
         mat.SetFloat("_height", -1);
 
         // The loop ends at 2 because the lerp toward 2.1 never actually reaches 2.1.
         while (mat.GetFloat("_height") < 2)
         {
-            towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
+            if (movesEffect) towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
             mat.SetFloat("_height", Mathf.Lerp(mat.GetFloat("_height"), 2.1f, 0.8f * Time.deltaTime));
             yield return (0);
         }

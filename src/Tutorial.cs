@@ -219,9 +219,9 @@ public class Tutorial : MonoBehaviour {
         GetComponent<AudioSource>().clip = moveTowerClip;
         GetComponent<AudioSource>().Play();
         
-        // wait for move action complete
-        Vector3 tempPos = currentTower.transform.position;
-        while (currentTower.transform.position == tempPos) {
+        // wait for move action complete, or for the tower to be gone (upgraded)
+        Vector3 tempPos = currentTower ? currentTower.transform.position : Vector3.zero;
+        while (currentTower && currentTower.transform.position == tempPos) {
             // just wait one frame then check position again
             yield return null;
         }
