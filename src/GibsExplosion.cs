@@ -19,11 +19,11 @@ public class GibsExplosion : MonoBehaviour
 
         foreach (Rigidbody r in gibs)
         {
-            float tempX = UnityEngine.Random.Range(-explosionSize, explosionSize);
+            float tempX = Random.Range(-explosionSize, explosionSize);
             // The upward push is at least 4 (2 * 2), so debris always lifts. With explosionSize 10
             // it ranges from 4 to 20.
-            float tempY = UnityEngine.Random.Range(2f, explosionSize) * 2;
-            float tempZ = UnityEngine.Random.Range(-explosionSize, explosionSize);
+            float tempY = Random.Range(2f, explosionSize) * 2;
+            float tempZ = Random.Range(-explosionSize, explosionSize);
 
             Vector3 tempDif = new Vector3(tempX, tempY, tempZ);
 

@@ -64,7 +64,7 @@ public class Tower : MonoBehaviour
         {
             if (movesEffect) towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
             mat.SetFloat("_height", Mathf.Lerp(mat.GetFloat("_height"), 2.1f, 0.8f * Time.deltaTime));
-            yield return (0);
+            yield return 0;
         }
         // Every renderer runs this coroutine, so the first one to finish destroys the shared
         // effect; the check covers the ones that finish later.
@@ -72,7 +72,7 @@ public class Tower : MonoBehaviour
         {
             Destroy(towerBuildEffect);
         }
-        yield return (0);
+        yield return 0;
     }
 
     void Start()
@@ -80,7 +80,7 @@ public class Tower : MonoBehaviour
         // Replaces the prefab reference with a child instance, so later moves and the Destroy act
         // on the clone and leave the asset alone.
         towerBuildEffect = Instantiate(towerBuildEffect, transform);
-        towerBuildEffect.transform.position = (transform.position);
+        towerBuildEffect.transform.position = transform.position;
 
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
         foreach(Renderer rend in renderers)

@@ -125,7 +125,7 @@ public class TowerBullet : Interfaces.TowerBase
 
         bullet.transform.position = muzzles[muzzleIndex].position;
         // Cycles through the muzzles and wraps back to 0 after the last one.
-        muzzleIndex = (muzzleIndex < muzzles.Length - 1) ? muzzleIndex += 1 : 0;
+        muzzleIndex = (muzzleIndex < muzzles.Length - 1) ? muzzleIndex + 1 : 0;
         bullet.parent = transform;
         bullet.target = nearestTarget;
         bullet.damage = DamagePerHit;

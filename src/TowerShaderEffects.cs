@@ -12,7 +12,7 @@ public class TowerShaderEffects : MonoBehaviour
     void Start()
     {
         towerBuildEffect = Instantiate(towerBuildEffect, transform);
-        towerBuildEffect.transform.position = (transform.position);
+        towerBuildEffect.transform.position = transform.position;
 
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
         foreach(Renderer rend in renderers)
@@ -32,13 +32,13 @@ public class TowerShaderEffects : MonoBehaviour
         {
             if (movesEffect) towerBuildEffect.transform.position = Vector3.Lerp(towerBuildEffect.transform.position, (transform.position + Vector3.up * 3), 0.8f * Time.deltaTime);
             mat.SetFloat("_height", Mathf.Lerp(mat.GetFloat("_height"), 2.1f, 0.8f * Time.deltaTime));
-            yield return (0);
+            yield return 0;
         }
         if (towerBuildEffect)
         {
             Destroy(towerBuildEffect);
         }
-        yield return (0);
+        yield return 0;
     }
 
 

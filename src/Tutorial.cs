@@ -246,8 +246,7 @@ public class Tutorial : MonoBehaviour {
         // shortfall. Example: cost 50 and energy 30 give firstUpgradeCost 20 and energy 50.
         if (CurrencyManager.instance.currentEnergy < firstUpgradeCost) {
             firstUpgradeCost -= CurrencyManager.instance.currentEnergy;
-            float addCurrency = firstUpgradeCost;
-            CurrencyManager.instance.currentEnergy += addCurrency;
+            CurrencyManager.instance.currentEnergy += firstUpgradeCost;
         }
     }
 

@@ -89,7 +89,7 @@ public class WaveSystem : MonoBehaviour {
                     }
                     else {
                         if (arrow) {
-                            arrow.gameObject.SetActive(true);
+                            arrow.SetActive(true);
                         }
                         break;
                     }
@@ -105,14 +105,9 @@ public class WaveSystem : MonoBehaviour {
         waveCountdown = timeBetweenWaves;
         // Completing the last wave wins. WINNING makes Update return early, so the win runs once.
         if (nextWave + 1 > waves.Length - 1) {
-            bool haswon = false;
-                     
-            if (!haswon) {
-                state = SpawnState.WINNING;
-                EndLevel.instance.GameWon();
-                SaveData.instance.CalculateScore();
-                haswon = true;
-            }
+            state = SpawnState.WINNING;
+            EndLevel.instance.GameWon();
+            SaveData.instance.CalculateScore();
             return;
         }
         else {
@@ -152,7 +147,7 @@ public class WaveSystem : MonoBehaviour {
 
         // Dont show expolsion particles at spawnpoint when enemies are spawning
         if (arrow) {
-            arrow.gameObject.SetActive(false);
+            arrow.SetActive(false);
         }
 
         if (_wave != null) {
@@ -175,7 +170,7 @@ public class WaveSystem : MonoBehaviour {
 
         }
         else {
-            MonoBehaviour.print("error at " + ToString());
+            print("error at " + ToString());
         }
 
         state = SpawnState.WAITING;
@@ -192,7 +187,7 @@ public class WaveSystem : MonoBehaviour {
             _enemyInstance.GetComponent<EnemyMovement>().SetTarget(waveTarget);
         }
         else {
-            MonoBehaviour.print("enemy was null at" + ToString());
+            print("enemy was null at" + ToString());
         }
 
     }
@@ -233,12 +228,8 @@ public class WaveSystem : MonoBehaviour {
     /// Removes every icon under IconDisplay. Destroy takes effect at the end of the frame.
     /// </summary>
     void ClearWaveInfo() {
-        
-        int destroyedCount = 0;
-
         GameObject iconParent = GameObject.FindWithTag("IconDisplay");
         foreach(Transform child in iconParent.transform) {
-            destroyedCount++;
             Destroy(child.gameObject);
         }
     }

@@ -10,7 +10,7 @@ public class Waypoint : MonoBehaviour {
         if (nextWaypoint == null)
         {
             nextWaypoint = transform;
-            Debug.LogWarning((gameObject.name + " has no nextWaypoint defined, setting to self..."));
+            Debug.LogWarning(gameObject.name + " has no nextWaypoint defined, setting to self...");
         }
     }
 

@@ -82,7 +82,6 @@ namespace UnityEngine
             Host.objects.Add(this);
         }
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
 
