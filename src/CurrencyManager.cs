@@ -30,9 +30,9 @@ public class CurrencyManager : MonoBehaviour
         currentEnergy -= energyToSubtract;
     }
 
-    public void AddEnergy(float energyOnDeath)
+    public void AddEnergy(float energyToAdd)
     {
-        currentEnergy += energyOnDeath;
+        currentEnergy += energyToAdd;
     }
 
     // Update is called once per frame

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class HomebaseHealth : MonoBehaviour
 {
     private Text healthText;
-    private bool wasUsed = false;
+    private bool warningPlayed = false;
 
     public float baseHealth = 10;
     [Header("Do not touch!")] public GameObject deathEffect;
@@ -19,10 +19,10 @@ public class HomebaseHealth : MonoBehaviour
             baseHealth = value;
             healthText.text = BaseHealth.ToString();
 
-            if (BaseHealth <= 5 && !wasUsed)
+            if (BaseHealth <= 5 && !warningPlayed)
             {
                 SoundList.instance.BaseIsAboutToFall();
-                wasUsed = true;
+                warningPlayed = true;
             }
 
             if (BaseHealth <= 0)

@@ -174,8 +174,8 @@ public class SelectionManager : MonoBehaviour
     /// </summary>
     public void Sell()
     {
-        float energyOnDeath = currentSelection.GetComponent<Tower>().towerCost * TowerCostMultiplier.instance.sellcostMultiplier;
-        CurrencyManager.instance.AddEnergy(energyOnDeath);
+        float refund = currentSelection.GetComponent<Tower>().towerCost * TowerCostMultiplier.instance.sellcostMultiplier;
+        CurrencyManager.instance.AddEnergy(refund);
         SoundList.instance.AssetSold();
         currentSelection.GetComponent<Tower>().RemoveSelf();    
     }

@@ -39,13 +39,13 @@ public class Tutorial : MonoBehaviour {
     public Button endTutorial;
     public TextMeshProUGUI text;
 
-    bool wasTriggered = false;
-    bool wasTriggered1 = false;
-    bool wasTriggered2 = false;
+    bool placeTowerShown = false;
+    bool firstEncounterShown = false;
+    bool movementTutorialStarted = false;
     bool wasTriggered3 = false;
     bool wasTriggered4 = false;
-    bool wasTriggered5 = false;
-    bool wasTriggered6 = false;
+    bool finalTutorialShown = false;
+    bool secondTowerTutorialShown = false;
     bool isMovementLocked = false;
     bool isChecking = false;
     Coroutine startWavep1;
@@ -59,7 +59,7 @@ public class Tutorial : MonoBehaviour {
     public AudioClip secondTowerClip;
 
     private void Start() {
-        wasTriggered = false;
+        placeTowerShown = false;
         isChecking = false;
         // Camera, spawning, buying and selling start locked. BuyTowerTutorial re-enables the buy
         // UI raycaster once the first window is passed.
@@ -97,35 +97,34 @@ public class Tutorial : MonoBehaviour {
                 cameraController.transform.position = Vector3.Lerp(cameraController.transform.position, default_pos, Time.deltaTime * transitionSpeed);
             }
 
-            if (SelectionManager.instance.currentSelection != null && !wasTriggered) {
+            if (SelectionManager.instance.currentSelection != null && !placeTowerShown) {
                 PlaceTowerTutorial();
-                wasTriggered = true;
+                placeTowerShown = true;
             }
 
             // The first bought tower is found by its clone name. Its Unit is disabled so it cannot
             // be moved before the movement step.
-            if (GameObject.Find("Tower_Bullet_L01(Clone)") && !wasTriggered1) {
+            if (GameObject.Find("Tower_Bullet_L01(Clone)") && !firstEncounterShown) {
                 GameObject firstTower = GameObject.Find("Tower_Bullet_L01(Clone)");
                 firstTower.GetComponent<Unit>().enabled = false;
                 PlayFirstEncounter();
-                wasTriggered1 = true;
+                firstEncounterShown = true;
             }
             
 
             // MovementTutorial re-enables this Unit at once, because a coroutine runs up to its
             // first yield inside StartCoroutine.
-            if (GameObject.Find("Tower_Bullet_L02(Clone)") && !wasTriggered2) {
+            if (GameObject.Find("Tower_Bullet_L02(Clone)") && !movementTutorialStarted) {
                 GameObject newTower = GameObject.Find("Tower_Bullet_L02(Clone)");
                 newTower.GetComponent<Unit>().enabled = false;
                 StartCoroutine(MovementTutorial(newTower));
-                wasTriggered2 = true;
+                movementTutorialStarted = true;
             }
 
-            // The final step needs both towers present and the second-tower step (wasTriggered6)
-            // already shown.
-            if (GameObject.Find("Tower_Bullet_L01(Clone)") && GameObject.Find("Tower_Bullet_L02(Clone)") && !wasTriggered5 && wasTriggered6) {
+            // The final step needs both towers present and the second-tower step already shown.
+            if (GameObject.Find("Tower_Bullet_L01(Clone)") && GameObject.Find("Tower_Bullet_L02(Clone)") && !finalTutorialShown && secondTowerTutorialShown) {
                 FinalTutorial();
-                wasTriggered5 = true;
+                finalTutorialShown = true;
             }
 
             // Checking starts once the first wave is released. The upgrade window opens on the
@@ -239,7 +238,7 @@ public class Tutorial : MonoBehaviour {
         SoundList.instance.WindowOpen();
         SoundList.instance.TutorialSound();
 
-        wasTriggered6 = true;
+        secondTowerTutorialShown = true;
         towerBuyUI.GetComponent<GraphicRaycaster>().enabled = true;
 
         // Tops energy up to exactly the upgrade cost, and overwrites firstUpgradeCost with the
