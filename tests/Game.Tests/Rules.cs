@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Node.OccupyState;
 
-/// <summary>The rules the jobs rest on, related cases grouped.</summary>
+/// <summary>The rules the features rest on, related cases grouped.</summary>
 public class Rules : Game
 {
     [Fact]

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 using static WaveSystem;
 
-/// <summary>One test per job of JOBS.md, driving the scenes example/ builds; each asserts the job's visible result.</summary>
-public class Jobs : Game
+/// <summary>One test per feature of the game, driving the scenes example/ builds; each asserts the feature's visible result.</summary>
+public class Features : Game
 {
     [Fact]
-    public void J01_EnergyAndBuying()
+    public void EnergyAndBuying()
     {
         Load(2);
         Do("wait 0.1");
@@ -31,7 +31,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J02_MovingAWagon()
+    public void MovingAWagon()
     {
         Load(2);
         Do("wait 0.1; click -4 -4");
@@ -48,7 +48,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J03_UpgradeAndSell()
+    public void UpgradeAndSell()
     {
         Load(2);
         Do("wait 0.1; press BuyBulletTower; click -2 -4; wait 0.1; click -2 -4; press ToggleTowerUIButton");
@@ -69,7 +69,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J04_Waves()
+    public void Waves()
     {
         Load(2);
         Do("wait 0.1");
@@ -92,7 +92,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J05_Enemies()
+    public void Enemies()
     {
         Load(2);
         Assert.True(Until(() => Tagged("Enemy").Length > 0, 6));
@@ -120,7 +120,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J06_HomeBase()
+    public void HomeBase()
     {
         Load(2);
         Do("wait 0.1; click -4 -4; press SellTowerButton");
@@ -135,7 +135,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J07_BulletTower()
+    public void BulletTower()
     {
         Load(2);
         Do("wait 0.1; click -4 -4; press SellTowerButton; wait 0.1; press BuyBulletTower; click -2 -4; wait 0.1");
@@ -159,7 +159,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J08_LaserTower()
+    public void LaserTower()
     {
         Load(2);
         Assert.True(Until(() => Played("laserCharge"), 10));
@@ -171,7 +171,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J09_ShockTower()
+    public void ShockTower()
     {
         Load(2);
         Do("wait 0.1; click -4 -4; press SellTowerButton; wait 0.1; press BuyShockTower; click -2 -4; wait 0.1");
@@ -195,7 +195,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J10_GatlingTower()
+    public void GatlingTower()
     {
         Load(2);
         Do("wait 0.1; click -4 -4; press SellTowerButton; wait 0.1; press BuyGatlingTower; click -2 -4; wait 0.1");
@@ -217,7 +217,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J11_Score()
+    public void Score()
     {
         SavedScores("scoreLevel_02=100\ntotalScore=100\n");
         Load(2);
@@ -232,7 +232,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J12_EndOfLevelAndLoading()
+    public void EndOfLevelAndLoading()
     {
         Load(2);
         Do("wait 0.1");
@@ -262,7 +262,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J13_PauseAndTime()
+    public void PauseAndTime()
     {
         Load(2);
         Do("wait 0.1; key Escape");
@@ -291,7 +291,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J14_Tutorial()
+    public void Tutorial()
     {
         Load(1);
         Do("wait 0.4");
@@ -326,7 +326,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J15_Encyclopedia()
+    public void Encyclopedia()
     {
         Load(2);
         Do("wait 0.1; press OpenEnzycButton");
@@ -344,7 +344,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J16_Sounds()
+    public void Sounds()
     {
         Load(2);
         Do("wait 0.1");
@@ -365,7 +365,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J17_ScoresAndUnlocking()
+    public void ScoresAndUnlocking()
     {
         SavedScores("scoreLevel_01=700\nscoreLevel_02=500\n");
         Load(0);
@@ -382,7 +382,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J18_LevelSelect()
+    public void LevelSelect()
     {
         Load(0);
         Do("wait 0.1; press Level2Button; press Level1Button");
@@ -399,7 +399,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J19_Settings()
+    public void Settings()
     {
         Load(0);
         bool full = Screen.fullScreen;
@@ -411,7 +411,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J20_SceneAndQuitControls()
+    public void SceneAndQuitControls()
     {
         foreach (var (button, scenes) in new[] { ("TutorialButton", "Level_01"), ("StartGameButton", "Level_01"), ("ConceptButton", "MainMenu,Level1Concept") })
         {
@@ -428,7 +428,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J21_MenuTexts()
+    public void MenuTexts()
     {
         Load(0);
         var text = C<TMP_Text>("TerminalText");
@@ -452,7 +452,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J22_ManualWavesAndOldGun()
+    public void ManualWavesAndOldGun()
     {
         Load(0);
         Do("press ConceptButton; wait 0.1; key Space");
@@ -472,7 +472,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J23_DecorationAndEffects()
+    public void DecorationAndEffects()
     {
         Load(0);
         Do("wait 0.1");
@@ -507,7 +507,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void J24_PostProcessingHelpers()
+    public void PostProcessingHelpers()
     {
         var factory = new UnityEngine.PostProcessing.MaterialFactory();
         var material = factory.Get("Standard");
