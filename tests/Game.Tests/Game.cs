@@ -41,7 +41,6 @@ public abstract class Game : IDisposable
     protected static void Load(int scene)
     {
         Host.Reset();
-        Time.timeScale = 1;
         Host.LoadScene(scene);
     }
 
